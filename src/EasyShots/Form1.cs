@@ -73,6 +73,9 @@ namespace EasyShots
 
 			listView1.LargeImageList = imageList1;
 			listView1.View = View.LargeIcon ;
+			// The image list copies each shot as it is added only once its handle exists, and a
+			// shot is disposed right after it is added.
+			System.IntPtr imageListHandle = imageList1.Handle;
 
 			// The icon is hidden here and shown only once ValidateLicense accepts a licence.
 			notifyIcon1.Visible = false;
@@ -473,6 +476,21 @@ namespace EasyShots
 		}
 		#endregion
 
+		/// <summary>
+		/// The main entry point for the application.
+		/// </summary>
+		[STAThread]
+		static void Main() 
+		{
+			SetVisualStyles();
+			mainForm = new Form1();
+			if (mainForm.ValidateLicense())
+			{
+				mainForm.Initialize();
+				Application.Run(mainForm);
+			}
+		}
+
 		private static void SetVisualStyles()
 		{
 			// Visual styles are enabled only on NT-family systems of major version 5 or later that
@@ -513,7 +531,7 @@ namespace EasyShots
 			listView1.Refresh();
 
 			// dataPath must be set before the clear or load below, since both list this folder.
-			dataPath = Application.CommonAppDataPath + "\\data";
+			dataPath = System.IO.Path.Combine(Application.CommonAppDataPath, "data");
 
 			if (!System.IO.Directory.Exists(dataPath))
 				System.IO.Directory.CreateDirectory(dataPath);
@@ -804,6 +822,16 @@ namespace EasyShots
 				this.SetBounds(x,y,width,height);
 
 			}
+		}
+
+		private void panel2_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			pt = new System.Drawing.Point(e.X, e.Y);
+		}
+
+		private void panel3_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			pt = new System.Drawing.Point(e.X, e.Y);
 		}
 
 		private void panel2_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
