@@ -163,8 +163,8 @@ namespace EasyShots2
         {
             SelectRect.X = StartPt.X;
             SelectRect.Y = StartPt.Y;
-            SelectRect.Width = StartPt.X + DeltaX;
-            SelectRect.Height = StartPt.Y + DeltaY;
+            SelectRect.Width = DeltaX;
+            SelectRect.Height = DeltaY;
             Cursor.Current = Cursors.Default;
             // Setting DialogResult closes the modal form. The caller then reads SelectionRect.
             DialogResult = DialogResult.OK;
