@@ -16,6 +16,7 @@ namespace EasyShots.Tests
 				Message keyUp = Message.Create(main.Handle, 0x0101, (IntPtr) Keys.PrintScreen, IntPtr.Zero);
 				Field<IMessageFilter>(main, "actHook").PreFilterMessage(ref keyUp);
 				Assert.Single(List(main).Items);
+				Assert.NotNull(Field<ImageList>(main, "imageList1").Images[0]);
 				Assert.Matches("^img\\d{8}_\\d{6}_\\d+\\.jpg$", Path.GetFileName(Assert.Single(Directory.GetFiles(DataPath))));
 				Assert.Equal("EasyShots (1 shots)", Field<NotifyIcon>(main, "notifyIcon1").Text);
 			});
