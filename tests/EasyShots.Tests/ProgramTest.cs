@@ -19,7 +19,7 @@ namespace EasyShots.Tests
 	{
 		protected static readonly string ConfigPath = Path.Combine(Application.StartupPath, "EasyShots.exe.config");
 		protected static readonly string DataPath = Path.Combine(Application.CommonAppDataPath, "data");
-		private static readonly string shippedConfig = File.ReadAllText(ConfigPath);
+		private static readonly string shippedConfig = File.ReadAllText(Path.Combine(Application.StartupPath, "shipped.config"));
 
 		protected ProgramTest()
 		{

@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -134,6 +137,42 @@ namespace EasyShots.Tests
 			File.Move(Path.Combine(dir, "shot001.jpg"), Path.Combine(dir, "x000.jpg"));
 			RunMain(main => Field<Button>(main, "btSaveAll").PerformClick());
 			Assert.Equal(new[] { "x000.jpg", "x001.jpg", "x002.jpg" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
+		}
+
+		[Fact]
+		public void ShotsAreDraggedOutAsFiles()
+		{
+			AddShot("img1.jpg");
+			string[] dropped = null;
+			Form target = new Form();
+			target.AllowDrop = true;
+			target.StartPosition = FormStartPosition.Manual;
+			target.SetBounds(700, 500, 200, 200);
+			target.DragEnter += (sender, e) => e.Effect = DragDropEffects.Copy;
+			target.DragDrop += (sender, e) => dropped = (string[]) e.Data.GetData(DataFormats.FileDrop);
+			target.Show();
+			try
+			{
+				RunMain(main =>
+				{
+					// The pointer is driven through the X server, as a user's drag would be.
+					Rectangle item = List(main).RectangleToScreen(List(main).Items[0].Bounds);
+					Point from = new Point(item.X + item.Width / 2, item.Y + item.Height / 2);
+					Process.Start("xdotool", string.Format("mousemove {0} {1} mousedown 1 sleep 0.3 mousemove {2} {3} sleep 0.3 mousemove 790 590 sleep 0.3 mousemove 800 600 sleep 0.3 mouseup 1",
+						from.X, from.Y, from.X + 20, from.Y + 20));
+					for (int wait = 0; dropped == null && wait < 300; wait++)
+					{
+						Application.DoEvents();
+						Thread.Sleep(20);
+					}
+					Assert.NotNull(dropped);
+					Assert.True(File.Exists(Assert.Single(dropped)));
+				});
+			}
+			finally
+			{
+				target.Dispose();
+			}
 		}
 	}
 }
