@@ -597,6 +597,7 @@ namespace EasyShots
 				{
 					Bitmap bmp = new Bitmap(file);
 					imageList1.Images.Add(bmp);
+					bmp.Dispose();
 					ListViewItem lvitem=new ListViewItem();
 					lvitem.ImageIndex=imageList1.Images.Count-1;
 					lvitem.Tag = System.IO.Path.GetFileName(file);
