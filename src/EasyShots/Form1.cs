@@ -683,13 +683,16 @@ namespace EasyShots
 						String.Format("EasyShots ({0} shots)", listView1.Items.Count);
 					try
 					{
-						System.IO.FileStream fs = 
-							System.IO.File.OpenWrite(dataPath + "\\" + dname);
-						bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Jpeg);
-						fs.Close();
+						using(System.IO.FileStream fs = 
+							System.IO.File.OpenWrite(dataPath + "\\" + dname))
+							bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Jpeg);
 					}
 					catch(Exception ex)
 					{
+						// A shot that could not be written is taken off the list again.
+						listView1.Items.Remove(lvitem);
+						notifyIcon1.Text = 
+							String.Format("EasyShots ({0} shots)", listView1.Items.Count);
 					}
 					// The bitmap is disposed once both the image list and the file save have used
 					// it.
@@ -751,6 +754,7 @@ namespace EasyShots
 					}
 					catch(Exception ex)
 					{
+						System.Windows.Forms.MessageBox.Show(ex.Message);
 					}
 				}
 			}
@@ -886,7 +890,7 @@ namespace EasyShots
 			}
 			// In the top and bottom layouts the window is 224 high. The toolbar is docked left
 			// with its buttons stacked, and the icons flow left to right.
-			this.SetBounds(leftMost,topMost, rightMost, 224);
+			this.SetBounds(leftMost,topMost, rightMost - leftMost, 224);
 			panel1.SetBounds(0, 0, 64, 64);
 			panel1.Dock = System.Windows.Forms.DockStyle.Left;
 			foreach(Control ctl in panel1.Controls)
@@ -917,7 +921,7 @@ namespace EasyShots
 			}
 			// In the left and right layouts the window is 252 wide. The toolbar is on top with its
 			// buttons side by side.
-			this.SetBounds(leftMost,topMost, 252, bottomMost);
+			this.SetBounds(leftMost,topMost, 252, bottomMost - topMost);
 			panel1.SetBounds(0, 0, 64, 64);
 			panel1.Dock = System.Windows.Forms.DockStyle.Top;
 			foreach(Control ctl in panel1.Controls)
@@ -945,7 +949,7 @@ namespace EasyShots
 				if (screen.WorkingArea.Bottom > bottomMost)
 					bottomMost = screen.WorkingArea.Bottom;
 			}
-			this.SetBounds(leftMost,bottomMost - 224, rightMost, 224);
+			this.SetBounds(leftMost,bottomMost - 224, rightMost - leftMost, 224);
 			panel1.SetBounds(0, 0, 64, 64);
 			panel1.Dock = System.Windows.Forms.DockStyle.Left;
 			foreach(Control ctl in panel1.Controls)
@@ -972,7 +976,7 @@ namespace EasyShots
 				if (screen.WorkingArea.Bottom > bottomMost)
 					bottomMost = screen.WorkingArea.Bottom;
 			}
-			this.SetBounds(rightMost - 252,topMost, 252, bottomMost);
+			this.SetBounds(rightMost - 252,topMost, 252, bottomMost - topMost);
 			panel1.SetBounds(0, 0, 64, 64);
 			panel1.Dock = System.Windows.Forms.DockStyle.Top;
 			foreach(Control ctl in panel1.Controls)
@@ -1214,6 +1218,7 @@ namespace EasyShots
 			ImagePreview pvwin = new ImagePreview(dataPath + "\\" + 
 				(string)listView1.SelectedItems[0].Tag);
 			pvwin.ShowDialog();
+			pvwin.Dispose();
 		}
 
 		private void menuItem4_Click(object sender, System.EventArgs e)
