@@ -413,7 +413,7 @@ namespace EasyShots
 			this.btSetup.Size = new System.Drawing.Size(64, 56);
 			this.btSetup.TabIndex = 1;
 			this.btSetup.Text = "Setup";
-			this.btSetup.Click += new System.EventHandler(this.button2_Click);
+			this.btSetup.Click += new System.EventHandler(this.btSetup_Click);
 			// 
 			// btSaveAll
 			// 
@@ -427,7 +427,7 @@ namespace EasyShots
 			this.btSaveAll.Size = new System.Drawing.Size(64, 56);
 			this.btSaveAll.TabIndex = 2;
 			this.btSaveAll.Text = "Save All";
-			this.btSaveAll.Click += new System.EventHandler(this.button3_Click);
+			this.btSaveAll.Click += new System.EventHandler(this.btSaveAll_Click);
 			// 
 			// tbClearAll
 			// 
@@ -705,13 +705,13 @@ namespace EasyShots
 			bSaving = false;
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btSetup_Click(object sender, System.EventArgs e)
 		{
 			Settings setwin = new Settings();
 			setwin.ShowDialog();
 		}
 
-		private void button3_Click(object sender, System.EventArgs e)
+		private void btSaveAll_Click(object sender, System.EventArgs e)
 		{
 			string prefix = GetAppSetting("SaveAllPrefix");
 			if (prefix.Length <= 0)
