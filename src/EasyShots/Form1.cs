@@ -24,7 +24,7 @@ namespace EasyShots
 		private System.Windows.Forms.Panel panel2;
 		private System.Windows.Forms.MenuItem cmAlwaysOnTop;
 		private System.Windows.Forms.ContextMenu mainContextMenu;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem mnAlign;
 		private System.Windows.Forms.MenuItem mnAlignTop;
 		private System.Windows.Forms.MenuItem mnAlignLeft;
 		private System.Windows.Forms.MenuItem mnAlignBottom;
@@ -48,7 +48,7 @@ namespace EasyShots
 		private static Register register = new Register();
 		private System.Windows.Forms.Label lbDaysLeft;
 		private System.Windows.Forms.MenuItem menuItem2;
-		private System.Windows.Forms.MenuItem menuItem4;
+		private System.Windows.Forms.MenuItem mnExit;
 		
 		private UserActivityHook actHook;
 		private bool bSaving = false;
@@ -163,7 +163,7 @@ namespace EasyShots
 			this.panel2 = new System.Windows.Forms.Panel();
 			this.mainContextMenu = new System.Windows.Forms.ContextMenu();
 			this.cmAlwaysOnTop = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.mnAlign = new System.Windows.Forms.MenuItem();
 			this.mnAlignNone = new System.Windows.Forms.MenuItem();
 			this.menuItem7 = new System.Windows.Forms.MenuItem();
 			this.mnAlignTop = new System.Windows.Forms.MenuItem();
@@ -171,7 +171,7 @@ namespace EasyShots
 			this.mnAlignBottom = new System.Windows.Forms.MenuItem();
 			this.mnAlignRight = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
+			this.mnExit = new System.Windows.Forms.MenuItem();
 			this.lbDaysLeft = new System.Windows.Forms.Label();
 			this.panel3 = new System.Windows.Forms.Panel();
 			this.btMinimize = new System.Windows.Forms.Button();
@@ -276,9 +276,9 @@ namespace EasyShots
 			// 
 			this.mainContextMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																							 this.cmAlwaysOnTop,
-																							 this.menuItem1,
+																							 this.mnAlign,
 																							 this.menuItem2,
-																							 this.menuItem4});
+																							 this.mnExit});
 			// 
 			// cmAlwaysOnTop
 			// 
@@ -286,17 +286,17 @@ namespace EasyShots
 			this.cmAlwaysOnTop.Text = "&Always on top";
 			this.cmAlwaysOnTop.Click += new System.EventHandler(this.cmAlwaysOnTop_Click);
 			// 
-			// menuItem1
+			// mnAlign
 			// 
-			this.menuItem1.Index = 1;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.mnAlign.Index = 1;
+			this.mnAlign.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.mnAlignNone,
 																					  this.menuItem7,
 																					  this.mnAlignTop,
 																					  this.mnAlignLeft,
 																					  this.mnAlignBottom,
 																					  this.mnAlignRight});
-			this.menuItem1.Text = "A&lign";
+			this.mnAlign.Text = "A&lign";
 			// 
 			// mnAlignNone
 			// 
@@ -338,11 +338,11 @@ namespace EasyShots
 			this.menuItem2.Index = 2;
 			this.menuItem2.Text = "-";
 			// 
-			// menuItem4
+			// mnExit
 			// 
-			this.menuItem4.Index = 3;
-			this.menuItem4.Text = "&Exit";
-			this.menuItem4.Click += new System.EventHandler(this.menuItem4_Click);
+			this.mnExit.Index = 3;
+			this.mnExit.Text = "&Exit";
+			this.mnExit.Click += new System.EventHandler(this.mnExit_Click);
 			// 
 			// lbDaysLeft
 			// 
@@ -1221,7 +1221,7 @@ namespace EasyShots
 			pvwin.Dispose();
 		}
 
-		private void menuItem4_Click(object sender, System.EventArgs e)
+		private void mnExit_Click(object sender, System.EventArgs e)
 		{
 			// dispose mainform
 			if (mainForm != null)

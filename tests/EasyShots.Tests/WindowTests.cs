@@ -105,7 +105,7 @@ namespace EasyShots.Tests
 
 		[Theory]
 		[InlineData("btExit")]
-		[InlineData("menuItem4")]
+		[InlineData("mnExit")]
 		[InlineData("SessionEnded")]
 		public void ExitClosesTheProgram(string way)
 		{
@@ -113,7 +113,7 @@ namespace EasyShots.Tests
 			{
 				if (way == "btExit")
 					Field<Button>(main, way).PerformClick();
-				else if (way == "menuItem4")
+				else if (way == "mnExit")
 					Field<MenuItem>(main, way).PerformClick();
 				else
 					Call(main, "SystemEvents_SessionEnded", null, null);
