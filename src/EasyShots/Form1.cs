@@ -1064,8 +1064,6 @@ namespace EasyShots
 				int cnt = 0;
 				ListViewItem [] lvitems = new ListViewItem[listView1.SelectedItems.Count];
 
-				string [] dnames = new string[listView1.SelectedItems.Count];
-
 				foreach(ListViewItem lvitem in listView1.SelectedItems)
 				{
 					
